@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Windows;
+using System.Windows.Input;
+using CommonDialogWrappers;
+using KTVConsole2.Core;
+using NLog;
+using KTVConsole2.Util;
+
+namespace KTVConsole2.UI
+{
+    public partial class Config : Window
+    {
+
+        public Config()
+        {
+            InitializeComponent();
+        }
+
+        void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+        }
+
+        void Window_KeyDown(object sender, KeyEventArgs e)
+        {
+            switch (e.Key)
+            {
+                case Key.Escape:
+                    Close();
+                    break;
+            }
+        }
+
+        private void btnRescan_Click(object sender, RoutedEventArgs e)
+        {
+            String ktvLibPath = txtKtvLibPath.Text;
+            if (!Directory.Exists(ktvLibPath))
+            {
+                KTVConsole2.Util.Util.TellUser("目录不存在！");
+                return;
+            }
+            DirectoryInfo dir = new DirectoryInfo(ktvLibPath);
+            // IsChecked is bool?, so an indeterminate box counts as unchecked and only the top
+            // folder is scanned.
+            SearchOption option = (cbIncludeSubDirs.IsChecked ?? false) 
+                ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
+            
+            ProgressBar1.Minimum = 0;
+            // The total is counted before scanning so the percentage in ProgressBar1_ValueChanged
+            // has its denominator.
+            ProgressBar1.Maximum = MainWindow.Engine.GetTotalSongsInDir(dir, option);
+            ProgressBar1.Value = 0;
+
+            // The engine reports progress by setting the bar's value, which raises
+            // ProgressBar1_ValueChanged on each step.
+            UpdateProgressBarDelegate updatePbDelegate = new UpdateProgressBarDelegate(ProgressBar1.SetValue);
+            MainWindow.Engine.ScanSongs(dir, option, updatePbDelegate);
+        }
+
+        private void btnRenameFileByKsc_Click(object sender, RoutedEventArgs e)
+        {
+         }
+
+        private void btnExplorer_Click(object sender, RoutedEventArgs e)
+        {
+            BrowseForFolderDialog dialog = new BrowseForFolderDialog();
+            dialog.Title = "请选择卡拉OK文件所在目录";
+            // ShowDialog returns bool?; null is treated as a cancel.
+            if (dialog.ShowDialog()??false)
+            {
+                txtKtvLibPath.Text = dialog.SelectedFolder;
+            }
+        }
+
+
+        private void ProgressBar1_ValueChanged(object sender, RoutedPropertyChangedEventArgs<double> e)
+        {
+            // The cast truncates: Value 37 of Maximum 200 shows 18%, not 18.5%.
+            int i = (int)((ProgressBar1.Value) / ProgressBar1.Maximum* 100);
+            label1.Content = String.Format("扫描进度：{0}%", i);
+
+            // The completion message appears once the reported value reaches the counted total.
+            if (ProgressBar1.Value == ProgressBar1.Maximum)
+            {
+                KTVConsole2.Util.Util.TellUser("扫描完成！");
+            }
+           
+        }
+    }
+}

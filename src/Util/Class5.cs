@@ -1,0 +1,3 @@
+namespace KTVConsole2.Util
+{
+}
