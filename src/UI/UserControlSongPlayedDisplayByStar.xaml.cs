@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using KTVConsole2.Core;
 using KTVConsole2.Util;
-using KTVConsole2.Constant;
 using System.Windows.Input.StylusPlugIns;
 
 namespace KTVConsole2.UI
@@ -66,6 +65,7 @@ namespace KTVConsole2.UI
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            lvStarList.ItemsSource = MainWindow.Sm.GetFavoriteStars();
         }
     }
     //end of class UserControlSongPlayedDisplayByStar
