@@ -1,5 +1,6 @@
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Xml.Serialization;
 using KTVConsole2.Core;
 using Xunit;
@@ -63,6 +64,55 @@ namespace KTVConsole2.Tests
             // both: a title's initials and a singer's
             Assert.Equal(new[] { "吻别" }, Found(engine, "WB", true, true));
             Assert.Equal(new[] { "红豆" }, Found(engine, "WF", null, null));
+        }
+
+        [Fact]
+        public void SearchIgnoresCase()
+        {
+            KtvEngine engine = LoadLibrary();
+            Assert.Equal(Found(engine, "WF", true, false), Found(engine, "wf", true, false));
+            Assert.Equal(Found(engine, "WB", false, true), Found(engine, "wb", false, true));
+            Assert.Equal(Found(engine, "HONG", true, true), Found(engine, "hong", true, true));
+            Assert.NotEmpty(Found(engine, "Hong", true, true));
+        }
+
+        static string WriteKsc(string dir, string name, string star, string songName, string video)
+        {
+            string path = Path.Combine(dir, name);
+            File.WriteAllText(path, "karaoke.tag('歌名', '" + songName + "');\r\nkaraoke.tag('歌手', '" + star
+                + "');\r\nkaraoke.CommonVideo := '" + video + "';\r\n", Encoding.GetEncoding("GBK"));
+            return path;
+        }
+
+        [Fact]
+        public void RenameByKscRenamesSongFilesAndTheirKscLines()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(Path.Combine(dir, "songs"));
+            File.WriteAllText(Path.Combine(dir, "001.mpg"), "a");
+            File.WriteAllText(Path.Combine(dir, "songs", "a.mpg"), "b");
+            string first = WriteKsc(dir, "1.ksc", "邓丽君", "月亮代表我的心", "001.mpg");
+            string second = WriteKsc(dir, "2.ksc", "王菲", "红豆", @"songs\a.mpg");
+            string missing = WriteKsc(dir, "3.ksc", "张学友", "吻别", "gone.mpg");
+            File.WriteAllText(Path.Combine(dir, "004.mpg"), "c");
+            File.WriteAllText(Path.Combine(dir, "王菲-传奇.mpg"), "d");
+            string taken = WriteKsc(dir, "4.ksc", "王菲", "传奇", "004.mpg");
+            byte[] missingBefore = File.ReadAllBytes(missing), takenBefore = File.ReadAllBytes(taken);
+
+            int renamed = KtvEngine.GetInstance(Path.Combine(dir, "songsdb.xml"))
+                .RenameSongsByKsc(new DirectoryInfo(dir), SearchOption.TopDirectoryOnly);
+
+            Assert.Equal(2, renamed);
+            Assert.Equal("a", File.ReadAllText(Path.Combine(dir, "邓丽君-月亮代表我的心.mpg")));
+            Assert.Equal("b", File.ReadAllText(Path.Combine(dir, "songs", "王菲-红豆.mpg")));
+            Assert.False(File.Exists(Path.Combine(dir, "001.mpg")));
+            Encoding gbk = Encoding.GetEncoding("GBK");
+            Assert.Contains("karaoke.CommonVideo := '邓丽君-月亮代表我的心.mpg';\r\n", File.ReadAllText(first, gbk));
+            Assert.Contains(@"karaoke.CommonVideo := 'songs\王菲-红豆.mpg';", File.ReadAllText(second, gbk));
+            Assert.Equal(missingBefore, File.ReadAllBytes(missing));
+            Assert.Equal(takenBefore, File.ReadAllBytes(taken));
+            Assert.Equal("c", File.ReadAllText(Path.Combine(dir, "004.mpg")));
+            Assert.Equal("d", File.ReadAllText(Path.Combine(dir, "王菲-传奇.mpg")));
         }
 
         [Fact]

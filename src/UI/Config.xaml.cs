@@ -31,19 +31,38 @@ namespace KTVConsole2.UI
             }
         }
 
-        private void btnRescan_Click(object sender, RoutedEventArgs e)
+        /// <summary>
+        /// The folder in the box and the 包含子目录 option, or null after telling the user that the
+        /// folder doesn't exist.
+        /// </summary>
+        private DirectoryInfo GetKtvLibDir(out SearchOption option)
         {
+            // IsChecked is bool?, so an indeterminate box counts as unchecked and only the top
+            // folder is scanned.
+            option = (cbIncludeSubDirs.IsChecked ?? false) 
+                ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
             String ktvLibPath = txtKtvLibPath.Text;
             if (!Directory.Exists(ktvLibPath))
             {
                 KTVConsole2.Util.Util.TellUser("目录不存在！");
+                return null;
+            }
+            return new DirectoryInfo(ktvLibPath);
+        }
+
+        private void btnClose_Click(object sender, RoutedEventArgs e)
+        {
+            Close();
+        }
+
+        private void btnRescan_Click(object sender, RoutedEventArgs e)
+        {
+            SearchOption option;
+            DirectoryInfo dir = GetKtvLibDir(out option);
+            if (dir == null)
+            {
                 return;
             }
-            DirectoryInfo dir = new DirectoryInfo(ktvLibPath);
-            // IsChecked is bool?, so an indeterminate box counts as unchecked and only the top
-            // folder is scanned.
-            SearchOption option = (cbIncludeSubDirs.IsChecked ?? false) 
-                ? SearchOption.AllDirectories : SearchOption.TopDirectoryOnly;
             
             ProgressBar1.Minimum = 0;
             // The total is counted before scanning so the percentage in ProgressBar1_ValueChanged
@@ -59,7 +78,17 @@ namespace KTVConsole2.UI
 
         private void btnRenameFileByKsc_Click(object sender, RoutedEventArgs e)
         {
-         }
+            SearchOption option;
+            DirectoryInfo dir = GetKtvLibDir(out option);
+            if (dir == null)
+            {
+                return;
+            }
+            int renamed = MainWindow.Engine.RenameSongsByKsc(dir, option);
+            KTVConsole2.Util.Util.TellUser(String.Format("已重命名 {0} 首歌曲", renamed));
+            // The library then holds the new paths.
+            btnRescan_Click(sender, e);
+        }
 
         private void btnExplorer_Click(object sender, RoutedEventArgs e)
         {
