@@ -64,6 +64,11 @@ namespace KTVConsole2.Tests
             // both: a title's initials and a singer's
             Assert.Equal(new[] { "吻别" }, Found(engine, "WB", true, true));
             Assert.Equal(new[] { "红豆" }, Found(engine, "WF", null, null));
+
+            // a scanned .ksc without a singer line leaves the singer unset
+            engine.AllSongs.Add(new Song { SongName = "无名", SongNamePinYin = "wuming", SongNameJianPin = "wm" });
+            Assert.Equal(new[] { "无名" }, Found(engine, "WM", null, null));
+            Assert.Empty(Found(engine, "WM", true, false));
         }
 
         [Fact]

@@ -9,21 +9,21 @@ namespace KTVConsole2.Core
      public class Song : ICloneable
     {
 
-        public string SongName { get; set; }
+        public string SongName { get; set; } = "";
 
-        public string Star { get; set; }
+        public string Star { get; set; } = "";
 
         public string Path { get; set; }
 
         public int Duration { get; set; }
 
-        public string SongNamePinYin { get; set; }
+        public string SongNamePinYin { get; set; } = "";
 
-        public string SongNameJianPin { get; set; }
+        public string SongNameJianPin { get; set; } = "";
 
-        public string StarPinYin { get; set; }
+        public string StarPinYin { get; set; } = "";
 
-        public string StarJianPin { get; set; }
+        public string StarJianPin { get; set; } = "";
 
         public int AudioCount { get; set; }
 

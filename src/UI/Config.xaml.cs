@@ -65,15 +65,22 @@ namespace KTVConsole2.UI
             }
             
             ProgressBar1.Minimum = 0;
+            // Reset before the new total, so that a smaller total can't clamp the old value and
+            // raise ProgressBar1_ValueChanged: with a total of 0 that divides 0 by 0.
+            ProgressBar1.Value = 0;
             // The total is counted before scanning so the percentage in ProgressBar1_ValueChanged
             // has its denominator.
             ProgressBar1.Maximum = MainWindow.Engine.GetTotalSongsInDir(dir, option);
-            ProgressBar1.Value = 0;
 
             // The engine reports progress by setting the bar's value, which raises
             // ProgressBar1_ValueChanged on each step.
             UpdateProgressBarDelegate updatePbDelegate = new UpdateProgressBarDelegate(ProgressBar1.SetValue);
             MainWindow.Engine.ScanSongs(dir, option, updatePbDelegate);
+            // With no songs the value never changes, so ProgressBar1_ValueChanged can't report it.
+            if (ProgressBar1.Maximum == 0)
+            {
+                KTVConsole2.Util.Util.TellUser("扫描完成！");
+            }
         }
 
         private void btnRenameFileByKsc_Click(object sender, RoutedEventArgs e)
