@@ -30,8 +30,8 @@ namespace KTVConsole2.UI
         public static SongPlayedManager Sm;
         public static bool? CanChangeToOthers;
         public static System.Timers.Timer timer;
-        public Process pOri;
-        private int flagTimeStart;
+        public Process currentProcess;
+        private int playStartTickCount;
 
         NLog.Logger logger = NLog.LogManager.GetCurrentClassLogger();
 
@@ -39,7 +39,7 @@ namespace KTVConsole2.UI
         public MainWindow()
         {
             // The timer brings forward this process's MainWindowHandle.
-            pOri = Process.GetCurrentProcess();
+            currentProcess = Process.GetCurrentProcess();
             Instance = this;
             Engine = KtvEngine.GetInstance();
             Sm = SongPlayedManager.GetInstance();
@@ -84,7 +84,7 @@ namespace KTVConsole2.UI
                 return;
             }
 
-            WINAPI.SetForegroundWindow(pOri.MainWindowHandle);
+            WINAPI.SetForegroundWindow(currentProcess.MainWindowHandle);
         }
 
         /// <summary>
@@ -319,9 +319,9 @@ namespace KTVConsole2.UI
                     int tickCountNew = Environment.TickCount;
 
                     // The current head is recorded as played only if more than 30 s have passed
-                    // since Play last set flagTimeStart. Int subtraction of TickCount values still
-                    // gives the right gap when TickCount wraps.
-                    if (tickCountNew - flagTimeStart > 30000 && Engine.PlayList.Count > 0)
+                    // since Play last set playStartTickCount. Int subtraction of TickCount values
+                    // still gives the right gap when TickCount wraps.
+                    if (tickCountNew - playStartTickCount > 30000 && Engine.PlayList.Count > 0)
                     {
                         Sm.AddSong(Engine.PlayList[0]);
                         Sm.SaveToXml();
@@ -423,7 +423,7 @@ namespace KTVConsole2.UI
 
 
             // This start time is what the PLAYNEXT 30 s history check measures against.
-            flagTimeStart = Environment.TickCount;
+            playStartTickCount = Environment.TickCount;
 
             // Engine.Play's result is used as milliseconds. Multiplying by 10000 gives 100 ns
             // ticks, so 30000 ms becomes 300,000,000 ticks, shown as "0分30秒". Only the Minutes and

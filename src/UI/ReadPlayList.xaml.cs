@@ -10,13 +10,13 @@ namespace KTVConsole2.UI
     /// </summary>
     public partial class ReadPlayList : Window
     {
-        KtvEngine s = MainWindow.Engine;
+        KtvEngine engine = MainWindow.Engine;
 
         #region Constructor
         public ReadPlayList()
         {
             InitializeComponent();
-            comboBox1.ItemsSource = s.MyPlayList;
+            comboBox1.ItemsSource = engine.MyPlayList;
         }
         private void Window_Loaded(object sender, RoutedEventArgs e)
         {
@@ -51,15 +51,15 @@ namespace KTVConsole2.UI
             }
             // The combo's ItemsSource is MyPlayList itself, so its selected index picks the same
             // playlist here.
-            ObservableCollection<Song> songs = s.MyPlayList[comboBox1.SelectedIndex].Songs;
-            foreach (Song song in songs) s.AddSongToPlayList(song);
+            ObservableCollection<Song> songs = engine.MyPlayList[comboBox1.SelectedIndex].Songs;
+            foreach (Song song in songs) engine.AddSongToPlayList(song);
             Close();
         }
         private void btnDelete_Click(object sender, RoutedEventArgs e)
         {
             if (comboBox1.SelectedIndex == -1) return;
-            s.MyPlayList.RemoveAt(comboBox1.SelectedIndex);
-            s.SaveToXML();
+            engine.MyPlayList.RemoveAt(comboBox1.SelectedIndex);
+            engine.SaveToXML();
             // Reselects the first remaining playlist, if any.
             if (comboBox1.HasItems) comboBox1.SelectedIndex = 0;
         }
@@ -72,7 +72,7 @@ namespace KTVConsole2.UI
             // saved playlist, which SaveToXML then writes out.
             ObservableCollection<Song> songs = (ObservableCollection<Song>)listView1.ItemsSource;
             songs.RemoveAt(listView1.SelectedIndex);
-            s.SaveToXML();
+            engine.SaveToXML();
         }
 
     }

@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using KTVConsole2.Core;
 using KTVConsole2.Util;
-using System.Windows.Input.StylusPlugIns;
 
 namespace KTVConsole2.UI
 {
